@@ -43,7 +43,7 @@ namespace Sylavel.Controls
 
 		protected override DependencyObject GetContainerForItemOverride()
 		{
-			return new ListBoxItem();
+			return new AdvancedListBoxItem();
 		}
 
 		protected override bool IsItemItsOwnContainerOverride(object item)
