@@ -127,7 +127,7 @@ namespace Sylavel.Controls
 			object item = ItemContainerGenerator.ItemFromContainer(advancedListBoxItem);
 			if (item != null)
 			{
-				this.SelectedItem = advancedListBoxItem;
+				this.SelectedItem = item;
 			}
 		}
 
