@@ -10,7 +10,7 @@ namespace AdvancedListBoxExample
 		public static void Main()
 		{
 			Application application = new Application();
-			Window window = new Window { Title = "AdvancedListBox", Width = 300, Height = 200 };
+			Window window = new Window { Title = "AdvancedListBox" };
 			AdvancedListBox listBox = new AdvancedListBox { ItemsSource = new[] { "Uno", "Due", "Tre", "Quattro" } };
 
 			// Scrivo nel titolo l'item selezionato e la direzione di spostamento della selezione
