@@ -125,7 +125,8 @@ namespace Sylavel.Controls
 		internal void NotifyAdvancedListBoxItemMouseUp(AdvancedListBoxItem advancedListBoxItem)
 		{
 			object item = ItemContainerGenerator.ItemFromContainer(advancedListBoxItem);
-			if (item != null)
+			// In selezione multipla o estesa la selezione è già gestita alla pressione del tasto
+			if (item != null && this.SelectionMode == SelectionMode.Single)
 			{
 				this.SelectedItem = item;
 			}
