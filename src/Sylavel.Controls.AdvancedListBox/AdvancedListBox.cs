@@ -106,7 +106,7 @@ namespace Sylavel.Controls
 			SelectionDirection direction = SelectionDirection.None;
 			if ((addIndex > removeIndex) && removeIndex >= 0)
 				direction = SelectionDirection.Down;
-			else if ((addIndex < removeIndex) && removeIndex >= 0)
+			else if ((addIndex < removeIndex) && addIndex >= 0)
                 direction = SelectionDirection.Up;
 			
 			// Imposto la direzione di spostamento
