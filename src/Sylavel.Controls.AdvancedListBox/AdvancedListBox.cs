@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace Sylavel.Controls
 {
@@ -125,8 +126,8 @@ namespace Sylavel.Controls
 		internal void NotifyAdvancedListBoxItemMouseUp(AdvancedListBoxItem advancedListBoxItem)
 		{
 			object item = ItemContainerGenerator.ItemFromContainer(advancedListBoxItem);
-			// In selezione multipla o estesa la selezione è già gestita alla pressione del tasto
-			if (item != null && this.SelectionMode == SelectionMode.Single)
+			// In selezione multipla o estesa, o con Ctrl premuto, la selezione è già gestita alla pressione del tasto
+			if (item != null && this.SelectionMode == SelectionMode.Single && (Keyboard.Modifiers & ModifierKeys.Control) != ModifierKeys.Control)
 			{
 				this.SelectedItem = item;
 			}
