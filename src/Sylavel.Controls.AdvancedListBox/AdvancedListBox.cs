@@ -14,7 +14,6 @@ namespace Sylavel.Controls
 
 	public class AdvancedListBox : ListBox
 	{
-		// Fields
 		internal static readonly DependencyPropertyKey IsLosingSelectionPropertyKey;
 		internal static readonly DependencyPropertyKey IsGettingSelectionPropertyKey;
 		internal static readonly DependencyPropertyKey SelectionDirectionPropertyKey;
@@ -26,7 +25,6 @@ namespace Sylavel.Controls
 		private DependencyObject removeUiItem;
 		private DependencyObject addUiItem;
 
-		// Methods
 		static AdvancedListBox()
 		{
 			AdvancedListBox.IsLosingSelectionPropertyKey = DependencyProperty.RegisterReadOnly("IsLosingSelection", typeof(bool), typeof(AdvancedListBox), new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault | FrameworkPropertyMetadataOptions.Journal));

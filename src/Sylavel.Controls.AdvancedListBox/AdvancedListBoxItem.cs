@@ -12,7 +12,6 @@ namespace Sylavel.Controls
 		public static readonly DependencyProperty IsGettingSelectionProperty;
 		public static readonly DependencyProperty SelectionDirectionProperty;
 
-		// Methods
 		static AdvancedListBoxItem()
 		{
 			AdvancedListBoxItem.IsLosingSelectionProperty = AdvancedListBox.IsLosingSelectionProperty.AddOwner(typeof(AdvancedListBoxItem));
