@@ -68,7 +68,7 @@ namespace Sylavel.Controls
 			AdvancedListBox listBox = ParentListBox;
 			if (listBox != null)
 			{
-				// Segnalo all'evento che sono stato selezionato
+				// Segnalo al parent il rilascio del tasto su questo item
 				listBox.NotifyAdvancedListBoxItemMouseUp(this);
 			}
 			
