@@ -46,7 +46,7 @@ namespace Sylavel.Controls
 
 		protected override bool IsItemItsOwnContainerOverride(object item)
 		{
-			return (item is ListBoxItem);
+			return item is ListBoxItem;
 		}
 
         /// <summary>
