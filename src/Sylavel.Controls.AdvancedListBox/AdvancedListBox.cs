@@ -72,7 +72,7 @@ namespace Sylavel.Controls
 				addUiItem = null;
 			}
 			
-			// Azzero i contatori di indici
+			// Indici della selezione precedente e successiva (-1 se assenti)
 			int removeIndex = -1;
 			int addIndex = -1;
 			
