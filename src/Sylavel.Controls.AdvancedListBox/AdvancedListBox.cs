@@ -102,9 +102,9 @@ namespace Sylavel.Controls
 			
 			// Ottengo informazioni sulla direzione di spostamento della selezione
 			SelectionDirection direction = SelectionDirection.None;
-			if ((addIndex > removeIndex) && removeIndex >= 0)
+			if (addIndex > removeIndex && removeIndex >= 0)
 				direction = SelectionDirection.Down;
-			else if ((addIndex < removeIndex) && addIndex >= 0)
+			else if (addIndex < removeIndex && addIndex >= 0)
                 direction = SelectionDirection.Up;
 			
 			// Imposto la direzione di spostamento
