@@ -30,7 +30,6 @@ namespace Sylavel.Controls
 			AdvancedListBox.IsGettingSelectionPropertyKey = DependencyProperty.RegisterReadOnly("IsGettingSelection", typeof(bool), typeof(AdvancedListBox), new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault | FrameworkPropertyMetadataOptions.Journal));
 			AdvancedListBox.SelectionDirectionPropertyKey = DependencyProperty.RegisterReadOnly("SelectionDirection", typeof(SelectionDirection), typeof(AdvancedListBox), new FrameworkPropertyMetadata(SelectionDirection.None, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault | FrameworkPropertyMetadataOptions.Journal));
 
-			
 			AdvancedListBox.IsLosingSelectionProperty = AdvancedListBox.IsLosingSelectionPropertyKey.DependencyProperty;
 			AdvancedListBox.IsGettingSelectionProperty = AdvancedListBox.IsGettingSelectionPropertyKey.DependencyProperty;
 			AdvancedListBox.SelectionDirectionProperty = AdvancedListBox.SelectionDirectionPropertyKey.DependencyProperty;
@@ -117,7 +116,6 @@ namespace Sylavel.Controls
 			base.OnSelectionChanged(e);
 		}
 
-		
 		#region Eventi a livello del container figlio
 		
 		internal void NotifyAdvancedListBoxItemMouseUp(AdvancedListBoxItem advancedListBoxItem)
